@@ -198,9 +198,7 @@ public class CodeControl : MonoBehaviour
 
     public void Parking()
     {
-        // Both sequences start in the same frame. Parking itself does not wait for the homing
-        // coroutine.
-        Homing();
+        // ParkingSequence runs the homing sequence first and waits for it to end.
         StartCoroutine(ParkingSequence());
     }
 
@@ -272,6 +270,7 @@ public class CodeControl : MonoBehaviour
 
     private IEnumerator ParkingSequence()
     {
+        yield return StartCoroutine(HomingSequence());
         _simulation.DeactivateAll();
 
         _simulation.SafeArm3DMove(100, 400, true, 500, 500, true, 890, 500, true);
