@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -8,9 +9,10 @@ namespace Tests
         public void StateUpdates_ReachEveryListenerAsJson()
         {
             this.Scene.Simulation.SafeUpdateValve(true);
+            int count = this.Updates.Count;
             this.Status.UpdateMotorInstruction(new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, int>>());
-            Assert.Equal("[{\"valveID\":1,\"state\":1}]", this.Updates.ToArray()[^1]);
-            Assert.Equal(4, this.Updates.Count);
+            Assert.Equal(count, this.Updates.Count);
+            Assert.Equal("[{\"valveID\":1,\"state\":1}]", this.Updates.Last());
         }
 
         [Fact]
