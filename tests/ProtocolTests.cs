@@ -48,6 +48,9 @@ namespace Tests
             WaitFor(() => this.Updates.Contains("[{\"online\":0}]"));
             TcpClient next = Connect();
             Assert.Equal(24, Ask(next, Message((uint)FtIF2013CommandId.ftIF2013CommandId_QueryStatus)).Length);
+            // the new server answers before RestartServer, on the old server's thread, has stored
+            // it; a quit before that would shut the old one down again
+            System.Threading.Thread.Sleep(200);
         }
 
         [Fact]
