@@ -27,7 +27,7 @@ public class CodeControl : MonoBehaviour
     private readonly int _minInputValue = 0;
     private readonly int _maxHDistance = 950;
     private readonly int _maxVDistance = 880;
-    private readonly int _maxRDdistance = 1336;
+    private readonly int _maxRDistance = 1336;
     private readonly int _maxPace = 512;
 
     private RoboStatus _roboStatus;
@@ -53,7 +53,7 @@ public class CodeControl : MonoBehaviour
             // int.Parse throws before assigning, so the value stays 0. The catch then writes "0"
             // back into the field. Each of the six fields below follows the same parse, clamp to
             // [0, max] and write-back pattern.
-            schrittHorizontal = int.Parse(((object)_hTicks.GetComponent<TMP_InputField>().text).ToString());
+            schrittHorizontal = int.Parse(_hTicks.GetComponent<TMP_InputField>().text);
             // The field text is rewritten only when clamping changes the value, so the panel shows
             // what was actually sent, e.g. 1200 becomes 950.
             if (schrittHorizontal > _maxHDistance)
@@ -73,7 +73,7 @@ public class CodeControl : MonoBehaviour
         }
         try
         {
-            geschwindigkeitHorizontal = int.Parse(((object)_hPace.GetComponent<TMP_InputField>().text).ToString());
+            geschwindigkeitHorizontal = int.Parse(_hPace.GetComponent<TMP_InputField>().text);
             if (geschwindigkeitHorizontal > _maxPace)
             {
                 geschwindigkeitHorizontal = _maxPace;
@@ -91,7 +91,7 @@ public class CodeControl : MonoBehaviour
         }
         try
         {
-            schrittVertikal = int.Parse(((object)_vTicks.GetComponent<TMP_InputField>().text).ToString());
+            schrittVertikal = int.Parse(_vTicks.GetComponent<TMP_InputField>().text);
             if (schrittVertikal > _maxVDistance)
             {
                 schrittVertikal = _maxVDistance;
@@ -109,7 +109,7 @@ public class CodeControl : MonoBehaviour
         }
         try
         {
-            geschwindigkeitVertikal = int.Parse(((object)_vPace.GetComponent<TMP_InputField>().text).ToString());
+            geschwindigkeitVertikal = int.Parse(_vPace.GetComponent<TMP_InputField>().text);
             if (geschwindigkeitVertikal > _maxPace)
             {
                 geschwindigkeitVertikal = _maxPace;
@@ -127,10 +127,10 @@ public class CodeControl : MonoBehaviour
         }
         try
         {
-            schrittRotation = int.Parse(((object)_rTicks.GetComponent<TMP_InputField>().text).ToString());
-            if (schrittRotation > _maxRDdistance)
+            schrittRotation = int.Parse(_rTicks.GetComponent<TMP_InputField>().text);
+            if (schrittRotation > _maxRDistance)
             {
-                schrittRotation = _maxRDdistance;
+                schrittRotation = _maxRDistance;
                 _rTicks.GetComponent<TMP_InputField>().text = schrittRotation.ToString();
             }
             else if (schrittRotation < _minInputValue)
@@ -145,7 +145,7 @@ public class CodeControl : MonoBehaviour
         }
         try
         {
-            geschwindigkeitRotation = int.Parse(((object)_rPace.GetComponent<TMP_InputField>().text).ToString());
+            geschwindigkeitRotation = int.Parse(_rPace.GetComponent<TMP_InputField>().text);
             if (geschwindigkeitRotation > _maxPace)
             {
                 geschwindigkeitRotation = _maxPace;
