@@ -17,7 +17,7 @@ namespace Controller
         private byte[] m_counter_input = new byte[8];
         private byte[] m_counter_value = new byte[8];
         private byte[] m_counter_command_id = new byte[8];
-        private byte[] m_moter_command_id = new byte[8];
+        private byte[] m_motor_command_id = new byte[8];
         private byte[] m_sound_command_id = new byte[2];
         /// <summary>
         /// All five entries refer to the same IR array, so writing to one entry changes all five.
@@ -53,9 +53,9 @@ namespace Controller
         /// </summary>
         public override void WriteMotorID(int rotationCommandId, int verticalCommandId, int horizontalCommandId)
         {
-            TxtUtil.CopyTo(m_moter_command_id, TxtUtil.ToByteArray(rotationCommandId), 0);
-            TxtUtil.CopyTo(m_moter_command_id, TxtUtil.ToByteArray(verticalCommandId), 2);
-            TxtUtil.CopyTo(m_moter_command_id, TxtUtil.ToByteArray(horizontalCommandId), 4);
+            TxtUtil.CopyTo(m_motor_command_id, TxtUtil.ToByteArray(rotationCommandId), 0);
+            TxtUtil.CopyTo(m_motor_command_id, TxtUtil.ToByteArray(verticalCommandId), 2);
+            TxtUtil.CopyTo(m_motor_command_id, TxtUtil.ToByteArray(horizontalCommandId), 4);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Controller
             response = TxtUtil.ConcatToEnd(response, this.m_counter_input);
             response = TxtUtil.ConcatToEnd(response, this.m_counter_value);
             response = TxtUtil.ConcatToEnd(response, this.m_counter_command_id);
-            response = TxtUtil.ConcatToEnd(response, this.m_moter_command_id);
+            response = TxtUtil.ConcatToEnd(response, this.m_motor_command_id);
             response = TxtUtil.ConcatToEnd(response, this.m_sound_command_id);
             for (int i = 0; i < this.m_ir.Length; i++)
             {
