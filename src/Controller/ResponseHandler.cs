@@ -3,13 +3,13 @@ using UnityEngine;
 namespace Controller
 {
     /// <summary>
-    /// This ReponseHandler creates responses with help of the ResponseFactory.
+    /// This ResponseHandler creates responses with help of the ResponseFactory.
     /// </summary>
     public class ResponseHandler
     {
         private ResponseFactory _responseFactory;
         private int _rotationResponseId;
-        private int _verticalRespnseId;
+        private int _verticalResponseId;
         private int _horizontalResponseId;
         private bool _rotationTrigger;
         private bool _verticalTrigger;
@@ -35,7 +35,7 @@ namespace Controller
             }
             if(this._roboStatus.GetMotorPace(2) == 0)
             {
-                this._verticalRespnseId = this._roboStatus.GetMotorCommandId(2);
+                this._verticalResponseId = this._roboStatus.GetMotorCommandId(2);
             }
             if(this._roboStatus.GetMotorPace(3) == 0)
             {
@@ -79,7 +79,7 @@ namespace Controller
             if(response.GetType() == typeof(ResponseExchangeData))
             {
                 response.WriteTriggers(this._rotationTrigger, this._verticalTrigger, this._horizontalTrigger);
-                response.WriteMotorID(this._rotationResponseId, this._verticalRespnseId, this._horizontalResponseId);
+                response.WriteMotorID(this._rotationResponseId, this._verticalResponseId, this._horizontalResponseId);
             }
 
             return response.ToByteArray(); // convert the Response object into a byte[]
