@@ -55,7 +55,7 @@ namespace Controller
         /// </summary>
         public void ShutDownCommunication()
         {
-            this._server.SendMessage(TxtUtil.Long2ByteArray(4227203282));
+            this._server.SendMessage(TxtUtil.Long2ByteArray((uint)ftIF2013ResponseId.ftIF2013ResponseId_StopOnline));
             this.RestartServer();
         }
     }
